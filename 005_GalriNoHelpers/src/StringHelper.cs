@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Globalization;
+using System.Resources;
 
 namespace GalriNo.Helpers
 {
@@ -776,6 +778,34 @@ namespace GalriNo.Helpers
 				default:
 					return "Failed to find resource string";
 			}
+		}
+
+		/// <summary>
+		/// Gets resource string by name from the strings of this part, read once into the cached
+		/// table; an unknown name gets the same fallback text as an unknown number.
+		/// </summary>
+		/// <param name="resourceName">Resource name.</param>
+		/// <returns></returns>
+		public static string GetResourceString(string resourceName)
+		{
+			lock(_dummyLock)
+			{
+				if (_resourceStrings == null)
+				{
+					_resourceStrings = new Hashtable();
+					ResourceManager manager = new ResourceManager("GalriNo.Helpers.HelpersRes", typeof(StringHelper).Assembly);
+					foreach(DictionaryEntry entry in manager.GetResourceSet(CultureInfo.InvariantCulture, true, true))
+					{
+						_resourceStrings[entry.Key] = entry.Value;
+					}
+				}
+			}
+			string text = (string)_resourceStrings[resourceName];
+			if (text == null)
+			{
+				return GetResourceString(0);
+			}
+			return text;
 		}
 	}
 }

@@ -7,5 +7,15 @@ namespace GalriNo.InputInterface
 	/// </summary>
 	public class FeedUpdateForm : Form
 	{
+		/// <summary>
+		/// The feed the dialog holds once it has been closed with OK.
+		/// </summary>
+		public virtual Feed Feed
+		{
+			get
+			{
+				return null;
+			}
+		}
 	}
 }

@@ -1,0 +1,37 @@
+using System.Data;
+using System.IO;
+using GalriNo.InputInterface;
+using Xunit;
+
+namespace GalriNo.Tests
+{
+	public class InputInterfaceTests
+	{
+		[Fact]
+		public void FeedCacheSurvivesSaveAndLoad()
+		{
+			string dir = TestPaths.NewDirectory();
+			string file = Path.Combine(dir, "cache.xml");
+			FeedCache cache = new FeedCache();
+			cache.Add("item-1");
+			cache.Save(dir, file, file + ".bak");
+
+			FeedCache loaded = FeedCache.Load(file);
+			Assert.True(loaded.Exists("item-1"));
+			Assert.False(loaded.Exists("item-2"));
+		}
+
+		[Fact]
+		public void DataTableSkeletonTakesColumnNamesFromResources()
+		{
+			DataTable table = Feed.BuildDataTableSkeleton();
+			string[] names = new string[table.Columns.Count];
+			for (int i = 0; i < names.Length; i++)
+			{
+				names[i] = table.Columns[i].ColumnName;
+			}
+			Assert.Equal(new[] { "ID", "Enabled", "Last Refresh", "Title", "Link", "Folder", "Refresh Interval" }, names);
+			Assert.Equal("Enabled", Feed.ColumnName_Enabled);
+		}
+	}
+}
