@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using Xunit;
+
+// Window and static settings (Feed.FeedCachePath) are shared, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace GalriNo.Tests
 {

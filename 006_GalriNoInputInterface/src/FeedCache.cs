@@ -138,6 +138,7 @@ namespace GalriNo.InputInterface
 
 		public void Save(String cacheDirectory, String cacheFileName, String backupFileName)
 		{
+			RemoveObsoleteItems();
 			SerializeHelper.Store(cacheFileName, this);
 		}
 	}

@@ -80,6 +80,7 @@ namespace GalriNo.InputTypes.Nntp
 		}
 		public void RemoveAccount( NntpAccount nntpAccount )
 		{
+			_nntpAccounts.Remove( nntpAccount.AccountID );
 		}
 		#endregion
 		private static NntpAccountManager _instance = null;

@@ -116,16 +116,16 @@ namespace GalriNo.InputTypes.Rss
             checkBoxTranslateFeed.Checked = _feed.ShouldTranslate;
 			switch (_feed.Authentication.Mode)
 			{
-                // DISABLED and NONE both select the None radio, so saving writes NONE and DISABLED
-                // is not kept.
-                case EAuthenticationMode.DISABLED:
-                case EAuthenticationMode.NONE:
+                // UseGlobalSetting and None both select the None radio, so saving writes None and
+                // UseGlobalSetting is not kept.
+                case EAuthenticationMode.UseGlobalSetting:
+                case EAuthenticationMode.None:
                     radioButtonAuthNone.Checked = true;
                     break;
-				case EAuthenticationMode.DEFAULT:
+				case EAuthenticationMode.Default:
                     radioButtonAuthDefault.Checked = true;
                     break;
-				case EAuthenticationMode.CUSTOM:
+				case EAuthenticationMode.Custom:
                     radioButtonAuthCustom.Checked = true;
                     break;
 				default:
@@ -153,9 +153,9 @@ namespace GalriNo.InputTypes.Rss
 		private void UpdateFeed()
 		{
 			EAuthenticationMode authMode;
-			if (radioButtonAuthNone.Checked) authMode = EAuthenticationMode.NONE;
-			else if (radioButtonAuthDefault.Checked) authMode = EAuthenticationMode.DEFAULT;
-			else if (radioButtonAuthCustom.Checked) authMode = EAuthenticationMode.CUSTOM;
+			if (radioButtonAuthNone.Checked) authMode = EAuthenticationMode.None;
+			else if (radioButtonAuthDefault.Checked) authMode = EAuthenticationMode.Default;
+			else if (radioButtonAuthCustom.Checked) authMode = EAuthenticationMode.Custom;
 			else throw new Exception("Unhandled authentication mode");
 			
             string authPass;

@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Xml;
 
 using GalriNo.Helpers;
+using GalriNo.InputInterface;
 
 namespace GalriNo.InputTypes.Rss
 {
@@ -159,6 +161,77 @@ namespace GalriNo.InputTypes.Rss
             }
             // InnerText drops markup and joins the text of any descendants.
             return n.InnerText.Trim();
+        }
+
+        /// <summary>
+        /// Getting the HTML a node carries: the markup of a child that holds elements, else its
+        /// text, where escaped HTML arrives unescaped
+        /// </summary>
+        /// <param name="node">parent</param>
+        /// <param name="tag">child with the HTML</param>
+        /// <returns></returns>
+        protected static string GetChildHtml(XmlNode node, string tag)
+        {
+            XmlNode n = XmlHelper.SelectSingleNode(node, tag);
+            if (n == null)
+            {
+                return null;
+            }
+            foreach (XmlNode child in n.ChildNodes)
+            {
+                if (child.NodeType == XmlNodeType.Element)
+                {
+                    return n.InnerXml.Trim();
+                }
+            }
+            return n.InnerText.Trim();
+        }
+
+        /// <summary>
+        /// The href of an Atom entry's alternate link, the one with no rel or rel="alternate"
+        /// </summary>
+        protected static string GetAtomLink(XmlNode entry)
+        {
+            foreach (XmlNode link in XmlHelper.SelectNodes(entry, "link"))
+            {
+                XmlNode rel = XmlHelper.GetNamedAttribute(link, "rel");
+                XmlNode href = XmlHelper.GetNamedAttribute(link, "href");
+                if (href != null && (rel == null || rel.InnerText == "alternate"))
+                {
+                    return href.InnerText.Trim();
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Builds an item from the values a parser read. The date goes through DateHelper.Parse,
+        /// and a language the feed names becomes the item's culture.
+        /// </summary>
+        protected static FeedItem BuildItem(string title, string link, string description, string author, string date, string guid, string language)
+        {
+            FeedItem item = new FeedItem(FeedItemType.PostItem);
+            item.Title = title;
+            item.Link = link;
+            item.Description = description;
+            item.Author = author;
+            item.PublicationDate = DateHelper.Parse(date);
+            if (guid != null && guid != "")
+            {
+                item.Guid = guid;
+            }
+            if (language != null && language.Trim() != "")
+            {
+                try
+                {
+                    item.Culture = new CultureInfo(language.Trim());
+                }
+                catch (ArgumentException)
+                {
+                    // An unknown language keeps the default culture.
+                }
+            }
+            return item;
         }
 	}
 }
