@@ -34,15 +34,6 @@ namespace OEWrapper
 			//
 			InitializeComponent();
 
-			// Taken right after InitializeComponent, before any resize; these are both the minimum
-			// window size and the base for the layout deltas.
-			_initWindowSize = this.Size;
-			_initTreeViewSize = this.treeViewFolders.Size;
-			_initNewFolderButtonLocation = this.buttonNewFolder.Location;
-			_initOkButtonLocation = this.buttonOK.Location;
-			_initCancelButtonLocation = this.buttonCancel.Location;
-			_initLineBounds = this.groupBox1.Bounds;
-
 			this.Text = title;
 
 			if (oeConnector == null)
@@ -208,6 +199,7 @@ namespace OEWrapper
 			this.Name = "OEPickFolder";
 			this.Text = "OEPickFolder";
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.OEPickFolder_Closing);
+			this.Load += new System.EventHandler(this.OEPickFolder_Load);
 			this.SizeChanged += new System.EventHandler(this.OEPickFolder_SizeChanged);
 			this.ResumeLayout(false);
 
@@ -296,8 +288,25 @@ namespace OEWrapper
 			}
 		}
 
+		private void OEPickFolder_Load(object sender, System.EventArgs e)
+		{
+			// Taken once the form has autoscaled its controls to the font, before any resize by
+			// the user; these are both the minimum window size and the base for the layout deltas.
+			_initWindowSize = this.Size;
+			_initTreeViewSize = this.treeViewFolders.Size;
+			_initNewFolderButtonLocation = this.buttonNewFolder.Location;
+			_initOkButtonLocation = this.buttonOK.Location;
+			_initCancelButtonLocation = this.buttonCancel.Location;
+			_initLineBounds = this.groupBox1.Bounds;
+		}
+
 		private void OEPickFolder_SizeChanged(object sender, System.EventArgs e)
 		{
+			// Before Load the form is still laying itself out.
+			if (_initWindowSize.IsEmpty)
+			{
+				return;
+			}
 			// Keeps the window from shrinking below its initial size, so the deltas below are
 			// never negative.
 			int newHeight = System.Math.Max(this.Size.Height, _initWindowSize.Height);
