@@ -142,6 +142,25 @@ namespace GalriNo.Tests
 		}
 
 		[Fact]
+		public void FeedListDialogShowsAndSwitchesFeeds()
+		{
+			RssFeed feed = NewFeed("http://127.0.0.1/feed.xml", true, 0, false);
+			Feeds feeds = NewFeeds(new RecordingOutput(), feed);
+			using (FeedListForm form = new FeedListForm(feeds, _appConfig, new RecordingOutput()))
+			{
+				form.Show();
+				DataGridView grid = (DataGridView)InputTypesTests.Control(form, "dataGridViewFeeds");
+				Assert.Equal(feed.FeedID, grid.Rows[0].Cells[Feed.ColumnName_ID].Value);
+				Assert.Equal("Global", grid.Rows[0].Cells[6].Value);
+				grid.Rows[0].Selected = true;
+				InputTypesTests.Handler(form, "buttonEnable_Click", EventArgs.Empty);
+				Assert.False(feed.Enabled);
+				Assert.Equal("False", grid.Rows[0].Cells[Feed.ColumnName_Enabled].Value);
+			}
+			Assert.False(Assert.Single(NewFeeds(new RecordingOutput()).ToArray()).Enabled);
+		}
+
+		[Fact]
 		public void FeedListSurvivesSaveAndLoad()
 		{
 			RssFeed feed = new RssFeed("id-1", "http://127.0.0.1/feed.xml", "Title", "Feeds\\T", false, 300, new Authentication(EAuthenticationMode.Custom, "u", "p"), true, true, true);

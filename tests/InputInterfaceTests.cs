@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.IO;
 using GalriNo.InputInterface;
@@ -14,10 +15,17 @@ namespace GalriNo.Tests
 			string file = Path.Combine(dir, "cache.xml");
 			FeedCache cache = new FeedCache();
 			cache.Add("item-1");
+			cache.Add("seen-10-days-ago");
+			cache.Add("seen-40-days-ago");
+			((FeedCacheItem)cache.m_items[1]).m_dLastBuildTime = DateTime.Now.AddDays(-10);
+			((FeedCacheItem)cache.m_items[2]).m_dLastBuildTime = DateTime.Now.AddDays(-40);
 			cache.Save(dir, file, file + ".bak");
 
+			// Entries unseen for more than 30 days are dropped when the cache is saved.
 			FeedCache loaded = FeedCache.Load(file);
 			Assert.True(loaded.Exists("item-1"));
+			Assert.True(loaded.Exists("seen-10-days-ago"));
+			Assert.False(loaded.Exists("seen-40-days-ago"));
 			Assert.False(loaded.Exists("item-2"));
 		}
 
