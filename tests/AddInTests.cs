@@ -94,7 +94,8 @@ namespace GalriNo.Tests
 					{
 						failure = ex;
 					}
-					explorer.Close();
+					Form explorerWindow = (Form)Field(explorer, "_window");
+					explorerWindow.Invoke((MethodInvoker)explorerWindow.Close);
 				});
 				user.Start();
 				explorer.Display();

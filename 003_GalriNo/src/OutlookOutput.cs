@@ -33,7 +33,7 @@ namespace GalriNo
         {
             lock (this)
             {
-                Outlook.MAPIFolder folder = GetFolder(item.DestinationFolder, true);
+                Outlook.MAPIFolder folder = GetFolder(item.DestinationFolder);
                 if (item is CalendarItem)
                 {
                     CalendarItem calendarItem = (CalendarItem)item;
@@ -81,7 +81,8 @@ namespace GalriNo
         /// </summary>
         public bool IsValidFolderForMessages(string folder)
         {
-            return folder != null && SplitPath(folder).Length > 1 && FindFolder(GetStores(), SplitPath(folder)[0]) != null;
+            string[] parts = (folder == null) ? new string[0] : SplitPath(folder);
+            return parts.Length > 1 && FindFolder(GetStores(), parts[0]) != null;
         }
 
         public string PickFolder()
@@ -131,9 +132,9 @@ namespace GalriNo
         }
 
         /// <summary>
-        /// The folder the path names; missing folders below the store are created when asked.
+        /// The folder the path names; missing folders below the store are created.
         /// </summary>
-        private Outlook.MAPIFolder GetFolder(string path, bool create)
+        private Outlook.MAPIFolder GetFolder(string path)
         {
             string[] parts = SplitPath(path);
             Outlook.MAPIFolder folder = FindFolder(GetStores(), parts[0]);
@@ -144,11 +145,7 @@ namespace GalriNo
             for (int i = 1; i < parts.Length; i++)
             {
                 Outlook.MAPIFolder child = FindFolder(folder.Folders, parts[i]);
-                if (child == null && create)
-                {
-                    child = folder.Folders.Add(parts[i]);
-                }
-                folder = child;
+                folder = (child != null) ? child : folder.Folders.Add(parts[i]);
             }
             return folder;
         }

@@ -95,7 +95,6 @@ namespace GalriNo.Engine
 			this.dataGridViewFeeds.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
 			this.dataGridViewFeeds.Size = new System.Drawing.Size(616, 344);
 			this.dataGridViewFeeds.TabIndex = 0;
-			this.dataGridViewFeeds.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridViewFeeds_CellDoubleClick);
 			// 
 			// buttonAdd
 			// 
@@ -218,11 +217,6 @@ namespace GalriNo.Engine
 				FindRow(selected[0]).ItemArray = form.Feed.ToArray();
 				_feeds.Save();
 			}
-		}
-
-		private void dataGridViewFeeds_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
-		{
-			buttonEdit_Click(sender, e);
 		}
 
 		private void buttonRemove_Click(object sender, System.EventArgs e)

@@ -40,11 +40,6 @@ namespace Microsoft.Office.Interop.Outlook
 			System.Windows.Forms.Application.Run(_window);
 		}
 
-		public void Close()
-		{
-			OnUIThread(delegate { _window.Close(); });
-		}
-
 		internal void OnUIThread(MethodInvoker call)
 		{
 			_window.Invoke(call);

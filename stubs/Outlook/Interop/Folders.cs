@@ -35,11 +35,6 @@ namespace Microsoft.Office.Interop.Outlook
 			return folders;
 		}
 
-		public int Count
-		{
-			get { return List().Length; }
-		}
-
 		/// <summary>
 		/// The folder at a position counted from 1.
 		/// </summary>

@@ -1,6 +1,4 @@
 // Stand-in for Outlook's Items: the item files of a folder's directory.
-using System.IO;
-
 namespace Microsoft.Office.Interop.Outlook
 {
 	public class Items
@@ -10,11 +8,6 @@ namespace Microsoft.Office.Interop.Outlook
 		internal Items(MAPIFolder folder)
 		{
 			_folder = folder;
-		}
-
-		public int Count
-		{
-			get { return Directory.GetFiles(_folder.Directory, "*" + StoreItem.Extension).Length; }
 		}
 
 		/// <summary>

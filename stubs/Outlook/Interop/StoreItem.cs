@@ -9,8 +9,6 @@ namespace Microsoft.Office.Interop.Outlook
 {
 	public abstract class StoreItem
 	{
-		internal const string Extension = ".item";
-
 		private string _directory;
 		private string _number;
 		private Attachments _attachments;
@@ -40,7 +38,7 @@ namespace Microsoft.Office.Interop.Outlook
 			{
 				name = name.Substring(0, 60);
 			}
-			File.WriteAllText(Path.Combine(_directory, _number + " " + name + Extension), "Kind: " + kind + "\nSubject: " + Subject + "\n" + header + "\n" + body, Encoding.UTF8);
+			File.WriteAllText(Path.Combine(_directory, _number + " " + name + ".item"), "Kind: " + kind + "\nSubject: " + Subject + "\n" + header + "\n" + body, Encoding.UTF8);
 		}
 	}
 }

@@ -5,20 +5,13 @@ namespace Microsoft.Office.Core
 {
 	public class CommandBar
 	{
-		private string _name;
 		private CommandBarControls _controls;
 		private Control _panel;
 
-		internal CommandBar(string name, Control panel)
+		internal CommandBar(Control panel)
 		{
-			_name = name;
 			_panel = panel;
 			_controls = new CommandBarControls(panel);
-		}
-
-		public string Name
-		{
-			get { return _name; }
 		}
 
 		public CommandBarControls Controls

@@ -12,11 +12,6 @@ namespace Microsoft.Office.Core
 			_panel = panel;
 		}
 
-		public int Count
-		{
-			get { return _panel.Controls.Count; }
-		}
-
 		public CommandBarControl Add(object Type, object Id, object Parameter, object Before, object Temporary)
 		{
 			CommandBarButton control = null;

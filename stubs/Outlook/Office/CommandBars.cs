@@ -14,7 +14,7 @@ namespace Microsoft.Office.Core
 		public CommandBar Add(object Name, object Position, object MenuBar, object Temporary)
 		{
 			CommandBar bar = null;
-			_explorer.OnUIThread(delegate { bar = new CommandBar((string)Name, _explorer.AddBarPanel()); });
+			_explorer.OnUIThread(delegate { bar = new CommandBar(_explorer.AddBarPanel()); });
 			return bar;
 		}
 	}
