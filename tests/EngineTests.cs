@@ -142,22 +142,55 @@ namespace GalriNo.Tests
 		}
 
 		[Fact]
-		public void FeedListDialogShowsAndSwitchesFeeds()
+		public void FeedListDialogShowsSwitchesAndRemovesFeeds()
 		{
-			RssFeed feed = NewFeed("http://127.0.0.1/feed.xml", true, 0, false);
-			Feeds feeds = NewFeeds(new RecordingOutput(), feed);
-			using (FeedListForm form = new FeedListForm(feeds, _appConfig, new RecordingOutput()))
+			using (TestServer server = new TestServer())
 			{
-				form.Show();
-				DataGridView grid = (DataGridView)InputTypesTests.Control(form, "dataGridViewFeeds");
-				Assert.Equal(feed.FeedID, grid.Rows[0].Cells[Feed.ColumnName_ID].Value);
-				Assert.Equal("Global", grid.Rows[0].Cells[6].Value);
-				grid.Rows[0].Selected = true;
-				InputTypesTests.Handler(form, "buttonEnable_Click", EventArgs.Empty);
-				Assert.False(feed.Enabled);
-				Assert.Equal("False", grid.Rows[0].Cells[Feed.ColumnName_Enabled].Value);
+				RssFeed feed = NewFeed(server.Add("feed.xml", FeedDocuments.Rss("T", FeedDocuments.RssItem("One", server.BaseUrl + "1", null))), true, 0, false);
+				Feeds feeds = NewFeeds(new RecordingOutput(), feed);
+				feeds.RefreshFeeds(true);
+				feeds.RefreshFeeds(true);
+				using (FeedListForm form = new FeedListForm(feeds, _appConfig, new RecordingOutput()))
+				{
+					form.Show();
+					DataGridView grid = (DataGridView)InputTypesTests.Control(form, "dataGridViewFeeds");
+					Assert.Equal(feed.FeedID, grid.Rows[0].Cells[Feed.ColumnName_ID].Value);
+					Assert.Equal("Global", grid.Rows[0].Cells[6].Value);
+					grid.Rows[0].Selected = true;
+					InputTypesTests.Handler(form, "buttonEnable_Click", EventArgs.Empty);
+					Assert.False(feed.Enabled);
+					Assert.Equal("False", grid.Rows[0].Cells[Feed.ColumnName_Enabled].Value);
+					Assert.False(Assert.Single(NewFeeds(new RecordingOutput()).ToArray()).Enabled);
+
+					// Remove, answered Yes, leaves nothing of the feed in the cache folder.
+					AnswerMessageBox(DialogResult.Yes);
+					InputTypesTests.Handler(form, "buttonRemove_Click", EventArgs.Empty);
+					Assert.Empty(feeds.ToArray());
+					Assert.Empty(Directory.GetFiles(_dir, feed.FeedID + "*"));
+				}
 			}
-			Assert.False(Assert.Single(NewFeeds(new RecordingOutput()).ToArray()).Enabled);
+		}
+
+		/// <summary>
+		/// Gives the answer to the next message box, once it shows.
+		/// </summary>
+		private static void AnswerMessageBox(DialogResult answer)
+		{
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form open in Application.OpenForms)
+				{
+					if (open.Modal)
+					{
+						timer.Dispose();
+						open.DialogResult = answer;
+						break;
+					}
+				}
+			};
+			timer.Start();
 		}
 
 		[Fact]

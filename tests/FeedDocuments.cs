@@ -22,6 +22,6 @@ namespace GalriNo.Tests
 
 		public const string Rdf = "<rdf:RDF xmlns:rdf=\"http://www.w3.org/1999/02/22-rdf-syntax-ns#\" xmlns=\"http://purl.org/rss/1.0/\" xmlns:dc=\"http://purl.org/dc/elements/1.1/\"><channel rdf:about=\"http://example.org/\"><title>Rdf Title</title><dc:language>en-US</dc:language></channel><item rdf:about=\"http://example.org/r1\"><title>R1</title><link>http://example.org/r1</link><description>Text</description><dc:creator>Rae</dc:creator><dc:date>2005-01-10T08:00:00+00:00</dc:date></item></rdf:RDF>";
 
-		public const string Calendar = "BEGIN:VCALENDAR\r\nX-WR-CALNAME:Cal\r\nBEGIN:VEVENT\r\nUID:ev1\r\nSUMMARY:Meeting\\, big\r\nDTSTART:20050110T080000\r\nDURATION:PT1H30M\r\nLOCATION:Room 1\r\nBEGIN:VALARM\r\nTRIGGER:-PT15M\r\nDURATION:P9D\r\nEND:VALARM\r\nEND:VEVENT\r\nBEGIN:VEVENT\r\nUID:ev2\r\nSUMMARY:Holiday\r\nDTSTART;VALUE=DATE:20050111\r\nDURATION:P1DT1H\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n";
+		public const string Calendar = "BEGIN:VCALENDAR\r\nX-WR-CALNAME:Cal\r\nBEGIN:VEVENT\r\nUID:ev1\r\nSUMMARY:Meeting\\, big\r\nDTSTART:20050110T080000\r\nDURATION:PT1H30M\r\nLOCATION:Room 1\\, Building B\r\nBEGIN:VALARM\r\nTRIGGER:-PT15M\r\nDURATION:P9D\r\nEND:VALARM\r\nEND:VEVENT\r\nBEGIN:VEVENT\r\nUID:ev2\r\nSUMMARY:Holiday\r\nDTSTART;VALUE=DATE:20050111\r\nDURATION:P1DT1H\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n";
 	}
 }

@@ -133,6 +133,33 @@ namespace GalriNo.Tests
 		}
 
 		[Fact]
+		public void RefreshFailuresLoseNoItem()
+		{
+			using (TestServer server = new TestServer())
+			{
+				string link = server.Add("feed.xml", FeedDocuments.Rss("T", FeedDocuments.RssItem("A", server.BaseUrl + "a", null) + FeedDocuments.RssItem("B", server.BaseUrl + "b", server.BaseUrl + "missing.mp3") + FeedDocuments.RssItem("C", server.BaseUrl + "c", null)));
+
+				// An enclosure that answers 404 is left out; its item and the ones after it arrive.
+				ArrayList items = Refresh(NewFeed(link, false, true));
+				Assert.Equal(3, items.Count);
+				Assert.Empty(((FeedItem)items[1]).Attachments);
+
+				// When the output fails on an item, the items filed before it are not handed over again.
+				RssFeed feed = NewFeed(link, false, false);
+				Assert.Throws<IOException>(() => feed.RefreshFeed(delegate(FeedItem item)
+				{
+					if (item.Title == "B")
+					{
+						throw new IOException("folder full");
+					}
+					return true;
+				}, null));
+				items = Refresh(feed);
+				Assert.Equal(new[] { "B", "C" }, new[] { ((FeedItem)items[0]).Title, ((FeedItem)items[1]).Title });
+			}
+		}
+
+		[Fact]
 		public void NotModifiedAnswerIsNoError()
 		{
 			using (TestServer server = new TestServer())
@@ -142,6 +169,14 @@ namespace GalriNo.Tests
 				Assert.Single(Refresh(feed));
 				Assert.Empty(Refresh(feed));
 				Assert.Equal(1, server.NotModifiedAnswers);
+
+				// A server that validates by ETag alone answers 304 to If-None-Match.
+				server.LastModified = null;
+				server.ETag = "\"v1\"";
+				feed = NewFeed(server.Add("other.xml", FeedDocuments.Rss("T", FeedDocuments.RssItem("One", server.BaseUrl + "1", null))), false, false);
+				Assert.Single(Refresh(feed));
+				Assert.Empty(Refresh(feed));
+				Assert.Equal(2, server.NotModifiedAnswers);
 			}
 		}
 
@@ -157,7 +192,7 @@ namespace GalriNo.Tests
 
 				CalendarItem meeting = (CalendarItem)items[0];
 				Assert.Equal("Meeting, big", meeting.Title);
-				Assert.Equal("Room 1", meeting.Location);
+				Assert.Equal("Room 1, Building B", meeting.Location);
 				Assert.Equal(new DateTime(2005, 1, 10, 8, 0, 0), meeting.SingleEventDateTime.StartTime);
 				// The alarm's own DURATION does not change the event's.
 				Assert.Equal(new DateTime(2005, 1, 10, 9, 30, 0), meeting.SingleEventDateTime.EndTime);

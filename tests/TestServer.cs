@@ -9,7 +9,8 @@ namespace GalriNo.Tests
 {
 	/// <summary>
 	/// Serves fixed pages from 127.0.0.1. With LastModified set, it sends that header and answers
-	/// 304 Not Modified to a request that carries If-Modified-Since.
+	/// 304 Not Modified to a request that carries If-Modified-Since; with ETag set, it sends that
+	/// header and answers 304 to a request whose If-None-Match holds it.
 	/// </summary>
 	public class TestServer : IDisposable
 	{
@@ -17,6 +18,7 @@ namespace GalriNo.Tests
 		private readonly Dictionary<string, byte[]> _pages = new Dictionary<string, byte[]>();
 
 		public string LastModified;
+		public string ETag;
 		public int NotModifiedAnswers;
 		public readonly string BaseUrl;
 
@@ -70,7 +72,7 @@ namespace GalriNo.Tests
 				{
 					context.Response.StatusCode = 404;
 				}
-				else if (LastModified != null && context.Request.Headers["If-Modified-Since"] != null)
+				else if ((LastModified != null && context.Request.Headers["If-Modified-Since"] != null) || (ETag != null && context.Request.Headers["If-None-Match"] == ETag))
 				{
 					NotModifiedAnswers++;
 					context.Response.StatusCode = 304;
@@ -80,6 +82,10 @@ namespace GalriNo.Tests
 					if (LastModified != null)
 					{
 						context.Response.AddHeader("Last-Modified", LastModified);
+					}
+					if (ETag != null)
+					{
+						context.Response.AddHeader("ETag", ETag);
 					}
 					context.Response.OutputStream.Write(data, 0, data.Length);
 				}

@@ -144,11 +144,15 @@ namespace GalriNo.Engine
         }
 
         /// <summary>
-        /// Asks running refreshes to stop after the item they are on.
+        /// Asks running refreshes to stop after the item they are on, and returns once they have
+        /// ended, so that a save which follows doesn't meet one.
         /// </summary>
         public void StopRefresh()
         {
             _stopRefreshEvent.Set();
+            lock (_refreshLock)
+            {
+            }
         }
 
         private bool OnNewFeedItemArrived(FeedItem item)

@@ -38,7 +38,7 @@ namespace GalriNo.Helpers
 		{
 			if(ETag != null)
 			{
-				webRequest.Headers["ETag"] = ETag;
+				webRequest.Headers["If-None-Match"] = ETag;
 			}
 			if(_validLastModified)
 			{

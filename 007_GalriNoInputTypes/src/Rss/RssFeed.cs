@@ -136,44 +136,62 @@ namespace GalriNo.InputTypes.Rss
 			string title;
 			ArrayList items = Parse(data, out title);
 			FeedCache cache = FeedCache.Load(FeedCacheFileName);
-			foreach (FeedItem item in items)
+			// The cache is saved however the loop ends, so an item that was filed is not handed
+			// over again.
+			try
 			{
-				if (stopRefreshEvent != null && stopRefreshEvent.WaitOne(0, false))
+				foreach (FeedItem item in items)
 				{
-					break;
-				}
-				string uuid = item.GetUUID();
-				if (cache.Update(uuid))
-				{
-					continue;
-				}
-				item.Feed = this;
-				item.FeedID = _feedID;
-				item.DestinationFolder = DestinationFolder;
-				if (_downloadPageHTML && item.Link != null)
-				{
-					DownloadFeedWebPage(item, _authentication);
-				}
-				else
-				{
-					item.BuildHtmlMessageBody();
-				}
-				DownloadResources(item, _authentication);
-				Enclosure enclosure = item.ExtraProperties["enclosure"] as Enclosure;
-				if (_downloadPodcasts && enclosure != null)
-				{
-					enclosure.Data = NetHelper.DownloadData(enclosure.Url, false, _authentication, WebProxy, _feedID);
-					Attachment attachment = new Attachment();
-					attachment.FileName = Path.GetFileName(new Uri(enclosure.Url).LocalPath);
-					attachment.Data = enclosure.Data;
-					item.AddAttachment(attachment);
-				}
-				if (onNewFeedItemArrived(item))
-				{
-					cache.Add(uuid);
+					if (stopRefreshEvent != null && stopRefreshEvent.WaitOne(0, false))
+					{
+						break;
+					}
+					string uuid = item.GetUUID();
+					if (cache.Update(uuid))
+					{
+						continue;
+					}
+					item.Feed = this;
+					item.FeedID = _feedID;
+					item.DestinationFolder = DestinationFolder;
+					if (_downloadPageHTML && item.Link != null)
+					{
+						DownloadFeedWebPage(item, _authentication);
+					}
+					else
+					{
+						item.BuildHtmlMessageBody();
+					}
+					DownloadResources(item, _authentication);
+					Enclosure enclosure = item.ExtraProperties["enclosure"] as Enclosure;
+					if (_downloadPodcasts && enclosure != null)
+					{
+						// An enclosure that can't be downloaded is logged, and the item is filed
+						// without it.
+						try
+						{
+							enclosure.Data = NetHelper.DownloadData(enclosure.Url, false, _authentication, WebProxy, _feedID);
+							Attachment attachment = new Attachment();
+							attachment.FileName = Path.GetFileName(new Uri(enclosure.Url).LocalPath);
+							attachment.Data = enclosure.Data;
+							item.AddAttachment(attachment);
+						}
+						catch (Exception ex)
+						{
+							_log.Error("Failed to download enclosure: " + enclosure.Url);
+							_log.Debug("Exception: " + ex.ToString());
+						}
+					}
+					if (onNewFeedItemArrived(item))
+					{
+						cache.Add(uuid);
+					}
 				}
 			}
-			cache.Save(FeedCachePath, FeedCacheFileName, FeedCacheFileName + ".bak");
+			finally
+			{
+				cache.Save(FeedCachePath, FeedCacheFileName, FeedCacheFileName + ".bak");
+			}
 		}
 
 		/// <summary>
@@ -211,6 +229,7 @@ namespace GalriNo.InputTypes.Rss
 		{
 			StringCollection files = new StringCollection();
 			files.Add(FeedCacheFileName);
+			files.Add(FeedCacheFileName + ".bak");
 			return files;
 		}
 

@@ -232,7 +232,7 @@ namespace GalriNo.InputTypes.iCal
                         item.Guid = t.Value;
                         break;
                     case "LOCATION":
-                        item.Location = t.Value;
+                        item.Location = t.Text;
                         break;
                 }
             }
