@@ -14,7 +14,10 @@ namespace GalriNo.Tests
 		{
 			string store = Path.Combine(TestPaths.NewDirectory(), "Local Folders");
 			Directory.CreateDirectory(Path.Combine(store, "Inbox", "Work"));
-			Directory.CreateDirectory(Path.Combine(store, "Outbox"));
+			for (int i = 0; i < 30; i++)
+			{
+				Directory.CreateDirectory(Path.Combine(store, "Outbox", "Folder" + i.ToString("00")));
+			}
 			Environment.SetEnvironmentVariable("OE_STORE_DIR", store);
 
 			using (OEConnector connector = new OEConnector())
@@ -28,12 +31,19 @@ namespace GalriNo.Tests
 				Assert.Equal(new[] { "Inbox", "Outbox" }, new[] { root.Nodes[0].Text, root.Nodes[1].Text });
 				Assert.Equal("Work", root.Nodes[0].Nodes[0].Text);
 
-				// OK is refused with no selection and on the top node.
+				// OK is refused with no selection and on the root, but not on a folder that the
+				// scrolled tree shows at its top.
 				dialog.DialogResult = DialogResult.OK;
 				tree.SelectedNode = null;
 				Assert.True(Closing(dialog).Cancel);
 				tree.SelectedNode = root;
 				Assert.True(Closing(dialog).Cancel);
+				TreeNode outbox = root.Nodes[1];
+				outbox.Expand();
+				tree.TopNode = outbox.Nodes[9];
+				tree.SelectedNode = outbox.Nodes[9];
+				Assert.Same(outbox.Nodes[9], tree.TopNode);
+				Assert.False(Closing(dialog).Cancel);
 
 				TreeNode inbox = root.Nodes[0];
 				tree.SelectedNode = inbox;

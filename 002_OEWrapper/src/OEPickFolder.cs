@@ -336,7 +336,7 @@ namespace OEWrapper
 		}
 
 		/// <summary>
-		/// OK only closes once a node is selected and it is not the tree's TopNode; otherwise the
+		/// OK only closes once a node is selected and it is not the tree's root; otherwise the
 		/// close is cancelled and the dialog stays open. Cancel always closes.
 		/// </summary>
 		private void OEPickFolder_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -347,7 +347,7 @@ namespace OEWrapper
 				{
 					e.Cancel = true;
 				}
-				else if (treeViewFolders.SelectedNode == treeViewFolders.TopNode)
+				else if (treeViewFolders.SelectedNode == treeViewFolders.Nodes[0])
 				{
 					e.Cancel = true;
 				}

@@ -25,7 +25,7 @@ namespace OEAPI
 		/// </summary>
 		public OEStoreFolder GetRootFolder()
 		{
-			return new OEStoreFolder(Path.GetFullPath(_directory), true);
+			return new OEStoreFolder(null, Path.GetFullPath(_directory));
 		}
 
 		public void Dispose()

@@ -1,4 +1,5 @@
-// Stand-in for a folder of the Outlook Express store: a directory.
+// Stand-in for a folder of the Outlook Express store: a directory. A folder keeps its parent
+// and its own name, so its directory follows a rename of any folder above it.
 using System;
 using System.IO;
 
@@ -6,28 +7,36 @@ namespace OEAPI
 {
 	public class OEStoreFolder
 	{
-		private string _directory;
-		private bool _isRoot;
+		private OEStoreFolder _parent;
+		private string _name;
 
-		internal OEStoreFolder(string directory, bool isRoot)
+		/// <summary>
+		/// The store's top folder has no parent, and its name is its full directory.
+		/// </summary>
+		internal OEStoreFolder(OEStoreFolder parent, string name)
 		{
-			_directory = directory;
-			_isRoot = isRoot;
+			_parent = parent;
+			_name = name;
 		}
 
 		public string Name
 		{
-			get { return Path.GetFileName(_directory); }
+			get { return Path.GetFileName(FullPath); }
+		}
+
+		private string FullPath
+		{
+			get { return (_parent == null) ? _name : Path.Combine(_parent.FullPath, _name); }
 		}
 
 		public OEStoreFolder[] GetSubFolders()
 		{
-			string[] directories = Directory.GetDirectories(_directory);
+			string[] directories = Directory.GetDirectories(FullPath);
 			Array.Sort(directories);
 			OEStoreFolder[] folders = new OEStoreFolder[directories.Length];
 			for (int i = 0; i < directories.Length; i++)
 			{
-				folders[i] = new OEStoreFolder(directories[i], false);
+				folders[i] = new OEStoreFolder(this, Path.GetFileName(directories[i]));
 			}
 			return folders;
 		}
@@ -38,13 +47,13 @@ namespace OEAPI
 		/// </summary>
 		public bool Rename(string newName)
 		{
-			string target = Sibling(newName);
-			if (_isRoot || target == null || Directory.Exists(target))
+			string target = (_parent == null) ? null : Sibling(newName);
+			if (target == null || Directory.Exists(target))
 			{
 				return false;
 			}
-			Directory.Move(_directory, target);
-			_directory = target;
+			Directory.Move(FullPath, target);
+			_name = newName;
 			return true;
 		}
 
@@ -53,16 +62,17 @@ namespace OEAPI
 		/// </summary>
 		public OEStoreFolder CreateSubFolder(string name)
 		{
-			if (!IsFolderName(name) || Directory.Exists(Path.Combine(_directory, name)))
+			if (!IsFolderName(name) || Directory.Exists(Path.Combine(FullPath, name)))
 			{
 				return null;
 			}
-			return new OEStoreFolder(Directory.CreateDirectory(Path.Combine(_directory, name)).FullName, false);
+			Directory.CreateDirectory(Path.Combine(FullPath, name));
+			return new OEStoreFolder(this, name);
 		}
 
 		private string Sibling(string name)
 		{
-			return IsFolderName(name) ? Path.Combine(Path.GetDirectoryName(_directory), name) : null;
+			return IsFolderName(name) ? Path.Combine(_parent.FullPath, name) : null;
 		}
 
 		private static bool IsFolderName(string name)

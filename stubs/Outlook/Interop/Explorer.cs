@@ -1,5 +1,5 @@
-// Stand-in for Outlook's Explorer: a window that shows the command bars' buttons. Calls from
-// other threads reach the window on its own thread.
+// Stand-in for Outlook's Explorer: a window that shows the command bars' buttons and a Work
+// Offline check box. Calls from other threads reach the window on its own thread.
 using System.Windows.Forms;
 using Microsoft.Office.Core;
 
@@ -18,6 +18,11 @@ namespace Microsoft.Office.Interop.Outlook
 			_window.ClientSize = new System.Drawing.Size(640, 400);
 			_window.Shown += delegate { _shown = true; };
 			_window.FormClosed += delegate { _shown = false; };
+			CheckBox workOffline = new CheckBox();
+			workOffline.Text = "Work Offline";
+			workOffline.Dock = DockStyle.Bottom;
+			workOffline.CheckedChanged += delegate { application.Session.Offline = workOffline.Checked; };
+			_window.Controls.Add(workOffline);
 			_commandBars = new CommandBars(this);
 			application.SetExplorer(this);
 		}

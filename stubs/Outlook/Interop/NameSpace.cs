@@ -1,5 +1,5 @@
-// Stand-in for Outlook's NameSpace: the stores (one here), the offline state and the folder
-// picker, a plain list of the store's folders.
+// Stand-in for Outlook's NameSpace: the stores (one here), the offline state (switched by the
+// explorer's Work Offline check box) and the folder picker, a plain list of the store's folders.
 using System.Collections;
 using System.Windows.Forms;
 
@@ -8,6 +8,7 @@ namespace Microsoft.Office.Interop.Outlook
 	public class NameSpace
 	{
 		private Folders _folders;
+		private bool _offline;
 
 		internal NameSpace(MAPIFolder store)
 		{
@@ -21,7 +22,8 @@ namespace Microsoft.Office.Interop.Outlook
 
 		public bool Offline
 		{
-			get { return false; }
+			get { return _offline; }
+			internal set { _offline = value; }
 		}
 
 		/// <summary>
