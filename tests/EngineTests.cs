@@ -49,7 +49,7 @@ namespace GalriNo.Tests
 			appConfig.RefreshInterval = 900;
 			appConfig.DefaultDestinationDirectory = "Store\\News";
 			appConfig.Proxy = new Proxy(EProxyMode.Custom, "127.0.0.1", 3128, true, null);
-			appConfig.Lang = "de";
+			appConfig.CultureInfo = new System.Globalization.CultureInfo("de");
 			appConfig.TranslateToLang = "zh-CN";
 			appConfig.Save();
 

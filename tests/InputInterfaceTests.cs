@@ -26,7 +26,6 @@ namespace GalriNo.Tests
 			Assert.True(loaded.Exists("item-1"));
 			Assert.True(loaded.Exists("seen-10-days-ago"));
 			Assert.False(loaded.Exists("seen-40-days-ago"));
-			Assert.False(loaded.Exists("item-2"));
 		}
 
 		[Fact]

@@ -111,7 +111,7 @@ namespace GalriNo
 
         private Outlook.Folders GetStores()
         {
-            return _application.GetNamespace("MAPI").Folders;
+            return _application.Session.Folders;
         }
 
         private string[] SplitPath(string path)

@@ -106,7 +106,6 @@ namespace GalriNo.Engine
         public string Lang
         {
             get { return _lang; }
-            set { _lang = value; }
         }
 
         public CultureInfo CultureInfo

@@ -21,11 +21,6 @@ namespace Microsoft.Office.Interop.Outlook
 			get { return _session; }
 		}
 
-		public NameSpace GetNamespace(string Type)
-		{
-			return _session;
-		}
-
 		/// <summary>
 		/// The explorer once its window is shown, else null.
 		/// </summary>

@@ -3,7 +3,6 @@ namespace Microsoft.Office.Interop.Outlook
 {
 	public enum OlItemType
 	{
-		olMailItem = 0,
 		olAppointmentItem = 1,
 		olPostItem = 6
 	}

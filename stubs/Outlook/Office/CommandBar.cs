@@ -21,7 +21,6 @@ namespace Microsoft.Office.Core
 
 		public bool Visible
 		{
-			get { return _panel.Visible; }
 			set { _panel.Invoke((MethodInvoker)delegate { _panel.Visible = value; }); }
 		}
 	}

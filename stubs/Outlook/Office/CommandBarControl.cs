@@ -14,7 +14,6 @@ namespace Microsoft.Office.Core
 
 		public string Caption
 		{
-			get { return _button.Text; }
 			set { _button.Invoke((MethodInvoker)delegate { _button.Text = value; }); }
 		}
 	}
