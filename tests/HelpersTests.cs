@@ -26,6 +26,20 @@ namespace GalriNo.Tests
 			byte[] data = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<rss>\n<title>Tom & Jerry</title>\n</rss>");
 			XmlDocument doc = XmlHelper.Bytes2Xml(data);
 			Assert.Equal("Tom & Jerry", doc.SelectSingleNode("/rss/title").InnerText);
+
+			// Undeclared UTF-8 text that needs repair keeps its accented letters.
+			doc = XmlHelper.Bytes2Xml(Encoding.UTF8.GetBytes("<rss><title>Crème &eacute;</title></rss>"));
+			Assert.Equal("Crème é", doc.SelectSingleNode("/rss/title").InnerText);
+		}
+
+		[Fact]
+		public void HtmlEntitiesTranslateBothWays()
+		{
+			Assert.Equal("&ouml;", StringHelper.TranslateLatinLettersToHtml("ö"));
+			Assert.Equal("¨à", StringHelper.TranslateHtmlToLatinLetters("&uml;&agrave;"));
+			Assert.DoesNotContain(",", StringHelper.TranslateLatinLettersToHtml("Ü"));
+			Assert.Equal("&eacute;&amp;&lt;", StringHelper.TranslateSymbolsToHtml("é&<"));
+			Assert.Equal("&eacute; <", StringHelper.TranslateHtmlToSymbols("&amp;eacute;&nbsp;&lt;"));
 		}
 
 		[Fact]
@@ -67,6 +81,14 @@ namespace GalriNo.Tests
 			Assert.Equal(8080, proxy.Port);
 			Assert.True(proxy.BypassForLocalAddresses);
 			Assert.Null(proxy.AutoConfigUrl);
+
+			// A proxy or authentication set to follow the global settings uses the global ones.
+			Authentication global = new Authentication(EAuthenticationMode.UseGlobalSetting);
+			global.SetGlobalAuthntication(auth);
+			Assert.Equal("secret", global.GetCredential("http://127.0.0.1/").GetCredential(new Uri("http://127.0.0.1/"), "Basic").Password);
+			proxy = new Proxy(EProxyMode.UseGlobalSetting);
+			proxy.SetGlobalProxy(new Proxy(EProxyMode.Custom, "127.0.0.1", 3128, false, null));
+			Assert.Equal(new Uri("http://127.0.0.1:3128/"), ((System.Net.WebProxy)proxy.GetProxy(global, "http://127.0.0.1/")).Address);
 		}
 
 		[Fact]

@@ -191,8 +191,9 @@ namespace GalriNo.Helpers
             switch (Mode)
             {
                 case EAuthenticationMode.None:
-                case EAuthenticationMode.UseGlobalSetting:
                     return null;
+                case EAuthenticationMode.UseGlobalSetting:
+                    return _globalAuthentication == null ? null : _globalAuthentication.GetCredential(uri);
                 case EAuthenticationMode.Default:
                     return CredentialCache.DefaultCredentials;
                 case EAuthenticationMode.Custom:
@@ -256,7 +257,7 @@ namespace GalriNo.Helpers
 		/// <returns>Уникальное значение объекта.</returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode ();
+			return Mode.GetHashCode ();
 		}
 
 

@@ -179,6 +179,7 @@ namespace GalriNo.Helpers
 						}
                         link = ex.Response.ResponseUri.ToString();
                         cookiesHandler.RetrieveCookies(ex.Response as HttpWebResponse);
+                        ex.Response.Close();
 					}
 					else
 					{
@@ -190,9 +191,15 @@ namespace GalriNo.Helpers
 			responseUri = webResponse.ResponseUri.AbsoluteUri;
 			
 			Stream stream = webResponse.GetResponseStream();
-			webData = IOHelper.ReadStreamToEnd(stream);
-			stream.Close();
-			webResponse.Close();
+			try
+			{
+				webData = IOHelper.ReadStreamToEnd(stream);
+			}
+			finally
+			{
+				stream.Close();
+				webResponse.Close();
+			}
 				
 			if(useCache)
 			{

@@ -157,8 +157,9 @@ namespace GalriNo.Helpers
             switch (Mode)
             {
                 case EProxyMode.None:
-                case EProxyMode.UseGlobalSetting:
                     return null;
+                case EProxyMode.UseGlobalSetting:
+                    return _globalProxy == null ? null : _globalProxy.GetProxy(authentication, targetUrl);
                 case EProxyMode.Default:
                     System.Net.IWebProxy proxy = System.Net.WebRequest.DefaultWebProxy;
                     if (proxy == null)

@@ -89,6 +89,9 @@ namespace GalriNo.Helpers
             catch (Exception ex)
             {
 				_log.Error("Save, " + ex.ToString());
+                // the previous file comes back from its backup, in place of what was written
+                if (File.Exists(fileBackup) && IOHelper.ForceDelete(fileName))
+                    File.Move(fileBackup, fileName);
                 return false;
             }
 

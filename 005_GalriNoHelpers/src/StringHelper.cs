@@ -281,15 +281,15 @@ namespace GalriNo.Helpers
 		/// </summary>
 		private static Hashtable _specialSymbolHtmlLetters = null;
 
-		// this method is not thread safe, but since it runs on each entry to other methods
-		// as the first statement, i think it will work fine.
 		/// <summary>
-		/// Builds the tables of special html letters and symbols.
+		/// Builds the tables of special html letters and symbols. The lock keeps a second thread
+		/// waiting until the first has filled both tables.
 		/// </summary>
 		public static void BuildSpecialHtmlLetters()
 		{
 			// Both tables are built inside this branch, so once the letter table is non-null the
 			// symbol table has been filled as well.
+			lock(_dummyLock)
 			if (_specialLatinHtmlLetters == null)
 			{
 				// Hashtable.Add throws ArgumentException on a repeated key, so every entity text
@@ -298,10 +298,10 @@ namespace GalriNo.Helpers
 
 				// "special letters"
 				_specialLatinHtmlLetters.Add("&yuml;", "ÿ");
-				_specialLatinHtmlLetters.Add("&Uuml,", "Ü");
-				_specialLatinHtmlLetters.Add("&uml;", "ö");
+				_specialLatinHtmlLetters.Add("&#220;", "Ü");
+				_specialLatinHtmlLetters.Add("&uml;", "¨");
 				_specialLatinHtmlLetters.Add("&szlig;", "ß");
-				_specialLatinHtmlLetters.Add("&agrave", "à");
+				_specialLatinHtmlLetters.Add("&#224;", "à");
 				_specialLatinHtmlLetters.Add("&#962;", "ς");
 				_specialLatinHtmlLetters.Add("&#382;", "ž");
 				_specialLatinHtmlLetters.Add("&#381;", "Ž");
@@ -601,7 +601,8 @@ namespace GalriNo.Helpers
 				_specialSymbolHtmlLetters.Add("&raquo;", "»");
 				_specialSymbolHtmlLetters.Add("&nbsp;", " ");
 				// The ampersand is both a plain symbol and the first character of every key, so
-				// its place in the replacement order changes the result.
+				// the translations handle it apart from the other entries: first when encoding,
+				// last when decoding.
 				_specialSymbolHtmlLetters.Add("&amp;", "&");
 				_specialSymbolHtmlLetters.Add("&cent;", "¢");
 				_specialSymbolHtmlLetters.Add("&copy;", "©");
@@ -684,13 +685,16 @@ namespace GalriNo.Helpers
 
 			string strTempValue;
 
+			str=str.Replace("&", "&amp;");
 			// Walks the letter entries and the symbol entries together, in the unfixed Hashtable
 			// order.
 			foreach(string inKey in _specialSymbolHtmlLetters.Keys)
 			{
+				if (inKey == "&amp;")
+					continue;
 				strTempValue=(string)_specialSymbolHtmlLetters[inKey];
-				// A replacement can add text that later keys search for, so the output depends on
-				// the order the keys come out in.
+				// No character left to replace here occurs in an entity, so no replacement adds
+				// text that a later key searches for.
 				str=str.Replace(strTempValue, inKey);
 			}
 
@@ -709,14 +713,17 @@ namespace GalriNo.Helpers
 
 			string strTempValue;
 
-			// Same unfixed order as the other direction; output produced by one entry can be
-			// matched by a later one.
+			// Same unfixed order as the other direction; as no entry but the ampersand, decoded
+			// last, gives an '&', output produced by one entry is not matched by a later one.
 			foreach(string inKey in _specialSymbolHtmlLetters.Keys)
 			{
+				if (inKey == "&amp;")
+					continue;
 				strTempValue=(string)_specialSymbolHtmlLetters[inKey];
 				// Entity to character, for example "&lt;b&gt;" becomes "<b>".
 				str=str.Replace(inKey, strTempValue);
 			}
+			str=str.Replace("&amp;", "&");
 
 			return str;
 		}

@@ -315,8 +315,9 @@ namespace GalriNo.Helpers
 		}
 
 		/// <summary>
-		/// Order matters: a declared encoding wins, then ASCII, UTF-8 and UTF-16 are tried in turn.
-		/// The first that yields loadable XML is used.
+		/// Order matters: a declared encoding wins, then UTF-8, ASCII and UTF-16 are tried in turn.
+		/// The first that yields loadable XML is used. UTF-8 goes before ASCII, whose decoding
+		/// never fails but turns every non-ASCII character into '?'.
 		/// </summary>
 		private static Encoding BootstrapEncoding(byte[] data)
 		{
@@ -338,13 +339,13 @@ namespace GalriNo.Helpers
 				}
 			}
 
-			if(TryEncoding(Encoding.ASCII,data))
-			{
-				return Encoding.ASCII;
-			}
 			if(TryEncoding(Encoding.UTF8,data))
 			{
 				return Encoding.UTF8;
+			}
+			if(TryEncoding(Encoding.ASCII,data))
+			{
+				return Encoding.ASCII;
 			}
 			if(TryEncoding(Encoding.Unicode,data))
 			{
