@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 using GalriNo.Helpers;
@@ -117,11 +118,16 @@ namespace GalriNo.Tests
 				byte[] podcast = { 4, 5 };
 				server.Add("pic.png", picture);
 				server.Add("a.mp3", podcast);
-				server.Add("page.html", "<html><body><p>Page</p><img src=\"pic.png\"></body></html>");
+				// The page's stylesheet and the one it imports import each other.
+				server.Add("a.css", "@import url(b.css);\na { color: red; }");
+				server.Add("b.css", "@import url(a.css);\nb { color: blue; }");
+				server.Add("page.html", "<html><head><style>@import url(a.css);</style></head><body><p>Page</p><img src=\"pic.png\"></body></html>");
 				string link = server.Add("feed.xml", FeedDocuments.Rss("T", FeedDocuments.RssItem("One", server.BaseUrl + "page.html", server.BaseUrl + "a.mp3")));
 
 				FeedItem item = (FeedItem)Refresh(NewFeed(link, true, true))[0];
 				Assert.Contains("<p>Page</p>", item.HtmlMessageBody);
+				Assert.Single(Regex.Matches(item.HtmlMessageBody, "color: red"));
+				Assert.Single(Regex.Matches(item.HtmlMessageBody, "color: blue"));
 				Assert.Equal(2, item.Attachments.Count);
 				EmbeddedImageAttachment image = Assert.IsType<EmbeddedImageAttachment>(item.Attachments[0]);
 				Assert.Equal("pic.png", image.FileName);
@@ -196,6 +202,7 @@ namespace GalriNo.Tests
 				Assert.Equal(new DateTime(2005, 1, 10, 8, 0, 0), meeting.SingleEventDateTime.StartTime);
 				// The alarm's own DURATION does not change the event's.
 				Assert.Equal(new DateTime(2005, 1, 10, 9, 30, 0), meeting.SingleEventDateTime.EndTime);
+				Assert.Equal(90, meeting.SingleEventDateTime.Duration);
 				Assert.True(meeting.Remainder.IsSet);
 				Assert.Equal(15, meeting.Remainder.MinutesBeforeStart);
 

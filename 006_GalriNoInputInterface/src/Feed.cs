@@ -329,14 +329,14 @@ namespace GalriNo.InputInterface
 
 		private void DownloadReplaceResources(FeedItem item, string pattern, int patternLinkPos, Authentication authentication)
 		{
-			Dictionary<string, string> resourceMapping = DownloadReplaceResourcesRecurse(item.Link, item.HtmlMessageBody, pattern, patternLinkPos, authentication);
+			Dictionary<string, string> resourceMapping = DownloadReplaceResourcesRecurse(item.Link, item.HtmlMessageBody, pattern, patternLinkPos, authentication, new List<string>());
 			foreach (KeyValuePair<string, string> pair in resourceMapping)
 			{
 				item.ReplaceHtmlBodyString(pair.Key, pair.Value);
 			}
 		}
 
-		private Dictionary<string, string> DownloadReplaceResourcesRecurse(string originLink, string body, string pattern, int patternLinkPos, Authentication authentication)
+		private Dictionary<string, string> DownloadReplaceResourcesRecurse(string originLink, string body, string pattern, int patternLinkPos, Authentication authentication, List<string> importingLinks)
 		{
 			Dictionary<string, string> resourceMapping = new Dictionary<string, string>();
 			Regex r = new Regex(pattern,
@@ -366,6 +366,12 @@ namespace GalriNo.InputInterface
 					}
 					downloadLink = downloadLink.Trim("\"'\t\r\n".ToCharArray());
 					downloadLink = NetHelper.FixUrlRelativeToAbsolute(downloadLink, originLink);
+					// A stylesheet that one of its own imports leads back to is left as it is, so an
+					// import cycle ends there.
+					if (importingLinks.Contains(downloadLink))
+					{
+						continue;
+					}
 
 					string newContent = null;
 					byte[] data = null;
@@ -393,7 +399,9 @@ namespace GalriNo.InputInterface
 					newContent = System.Text.Encoding.ASCII.GetString(data);
 
 					//recurse
-					Dictionary<string, string> innerResourceMapping = DownloadReplaceResourcesRecurse(downloadLink, newContent, pattern, patternLinkPos, authentication);
+					importingLinks.Add(downloadLink);
+					Dictionary<string, string> innerResourceMapping = DownloadReplaceResourcesRecurse(downloadLink, newContent, pattern, patternLinkPos, authentication, importingLinks);
+					importingLinks.Remove(downloadLink);
 					foreach (KeyValuePair<string, string> pair in innerResourceMapping)
 					{
 						newContent = newContent.Replace(pair.Key, pair.Value);

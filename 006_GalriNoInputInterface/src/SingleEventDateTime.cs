@@ -47,9 +47,8 @@ namespace GalriNo.InputInterface
 		{
 			get
 			{
-				// Start minus end, so the result is negative when the end follows the start; with
-				// unset values both are MaxValue and it gives 0.
-				TimeSpan span = new TimeSpan(StartTime.Ticks - EndTime.Ticks);
+				// End minus start, in minutes; with unset values both are MaxValue and it gives 0.
+				TimeSpan span = new TimeSpan(EndTime.Ticks - StartTime.Ticks);
 				return (int)span.TotalMinutes;
 			}
 		}
