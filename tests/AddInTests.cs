@@ -102,8 +102,11 @@ namespace GalriNo.Tests
 				user.Join();
 
 				TimerThread timer = (TimerThread)Field(addIn, "_timerThread");
+				WaitForUIThread waitForUIThread = (WaitForUIThread)Field(addIn, "_waitForUIThread");
 				addIn.OnBeginShutdown(ref custom);
 				addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+				// A toolbar poll still queued at shutdown finds nothing to do.
+				waitForUIThread.OnTimer(null);
 				Assert.False(((Thread)Field(timer, "_thread")).IsAlive);
 				Assert.Null(failure);
 			}

@@ -90,7 +90,12 @@ namespace GalriNo
                 _optionsButton = AddButton("Options", new _CommandBarButtonEvents_ClickEventHandler(OptionsButton_Click));
                 _toolbar.Visible = true;
 
-                _waitForUIThread.Dispose();
+                // Shutdown may have disposed and dropped it meanwhile.
+                WaitForUIThread waitForUIThread = _waitForUIThread;
+                if (waitForUIThread != null)
+                {
+                    waitForUIThread.Dispose();
+                }
             }
         }
 

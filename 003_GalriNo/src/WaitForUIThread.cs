@@ -28,7 +28,12 @@ namespace GalriNo
 
         public void OnTimer(object state)
         {
-            _outlookAddInConnect.InitGalriNoToolbar();
+            // A call already queued when Dispose runs finds no add-in and does nothing.
+            Connect outlookAddInConnect = _outlookAddInConnect;
+            if (outlookAddInConnect != null)
+            {
+                outlookAddInConnect.InitGalriNoToolbar();
+            }
         }
 
         public void Dispose()
