@@ -67,6 +67,14 @@ namespace GalriNo.Tests
 				((RadioButton)InputTypesTests.Control(form, "radioButtonAuthCustom")).Checked = true;
 				InputTypesTests.Control(form, "textBoxAuthUsername").Text = "user";
 				InputTypesTests.Control(form, "textBoxAuthPassword").Text = "secret";
+
+				// A port that is no number is refused with a message before anything is saved.
+				InputTypesTests.Control(form, "textBoxProxyCustomPort").Text = "31a";
+				System.ComponentModel.CancelEventArgs validating = new System.ComponentModel.CancelEventArgs();
+				AnswerMessageBox(DialogResult.OK);
+				InputTypesTests.Handler(form, "textBoxProxyCustomPort_Validating", validating);
+				Assert.True(validating.Cancel);
+				InputTypesTests.Control(form, "textBoxProxyCustomPort").Text = "3129";
 				InputTypesTests.Handler(form, "buttonApply_Click", EventArgs.Empty);
 			}
 
@@ -76,6 +84,7 @@ namespace GalriNo.Tests
 			Assert.Equal(EAuthenticationMode.Custom, saved.Authentication.Mode);
 			Assert.Equal("secret", saved.Authentication.PlainTextPassword);
 			Assert.Equal("127.0.0.1", saved.Proxy.Address);
+			Assert.Equal(3129, saved.Proxy.Port);
 			Assert.Equal("de", saved.Lang);
 			Assert.Equal("zh-CN", saved.TranslateToLang);
 		}

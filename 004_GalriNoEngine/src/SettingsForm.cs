@@ -335,8 +335,8 @@ namespace GalriNo.Engine
         throw new Exception(StringHelper.GetResourceString("NotProceeded"));
       }
 
-      // An empty port means 0, which LoadAppConfig shows as empty again. The port box has no
-      // validator, so non-numeric text makes int.Parse throw FormatException out of this method.
+      // An empty port means 0, which LoadAppConfig shows as empty again. The port box's
+      // Validating handler lets only whole numbers through to int.Parse.
       int port = 0;
       if (textBoxProxyCustomPort.Text.Trim() != "")
       {
@@ -921,6 +921,7 @@ namespace GalriNo.Engine
       this.textBoxProxyCustomPort.BackgroundImage = null;
       this.textBoxProxyCustomPort.Font = null;
       this.textBoxProxyCustomPort.Name = "textBoxProxyCustomPort";
+      this.textBoxProxyCustomPort.Validating += new System.ComponentModel.CancelEventHandler(this.textBoxProxyCustomPort_Validating);
       // 
       // buttonCancel
       // 
@@ -1039,7 +1040,7 @@ namespace GalriNo.Engine
 
     private void radioButtonProxyAutoConfigURL_CheckedChanged(object sender, System.EventArgs e)
     {
-      UpdateAuthGUI();
+      UpdateProxyGUI();
     }
 
     private void buttonTestConnection_Click(object sender, System.EventArgs e)
@@ -1065,6 +1066,7 @@ namespace GalriNo.Engine
         wreq.Proxy = webProxy;
 
         HttpWebResponse wresp = (HttpWebResponse)wreq.GetResponse();
+        wresp.Close();
 
         // No exception.
         //--------------
@@ -1135,6 +1137,23 @@ namespace GalriNo.Engine
           e.Cancel = true;
           return ;
         }
+      }
+      catch 
+      {
+        GuiHelper.MessageBox( StringHelper.GetResourceString("SettingsForm_intervalCannotBeInterpreted") );
+        e.Cancel = true;
+      }
+    }
+
+    private void textBoxProxyCustomPort_Validating(object sender, CancelEventArgs e)
+    {
+      textBoxProxyCustomPort.Text = textBoxProxyCustomPort.Text.Trim();
+      if (textBoxProxyCustomPort.Text == "")
+        return;
+
+      try 
+      {
+        int.Parse(textBoxProxyCustomPort.Text);
       }
       catch 
       {
