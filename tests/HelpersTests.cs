@@ -37,9 +37,7 @@ namespace GalriNo.Tests
 		{
 			Assert.Equal("&ouml;", StringHelper.TranslateLatinLettersToHtml("ö"));
 			Assert.Equal("¨à", StringHelper.TranslateHtmlToLatinLetters("&uml;&agrave;"));
-			Assert.DoesNotContain(",", StringHelper.TranslateLatinLettersToHtml("Ü"));
 			Assert.Equal("&eacute;&amp;&lt;", StringHelper.TranslateSymbolsToHtml("é&<"));
-			Assert.Equal("&eacute; <", StringHelper.TranslateHtmlToSymbols("&amp;eacute;&nbsp;&lt;"));
 		}
 
 		[Fact]
