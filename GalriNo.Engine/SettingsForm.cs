@@ -1129,9 +1129,9 @@ namespace GalriNo.Engine
 
         // The accepted range is 60 to 86400 (60*60*24). Values of 0 or below are rejected here,
         // while LoadAppConfig shows them as empty.
-        if (interval < 60 || interval > 60*60*24)
+        if (interval < Feed.MIN_REFRESH_INTERVAL || interval > Feed.MAX_REFRESH_INTERVAL)
         {
-          string message = string.Format( StringHelper.GetResourceString("SettingsForm_intervalNotOk"), 60, 60*60*24);
+          string message = string.Format( StringHelper.GetResourceString("SettingsForm_intervalNotOk"), Feed.MIN_REFRESH_INTERVAL, Feed.MAX_REFRESH_INTERVAL);
           
           GuiHelper.MessageBox( message );
           e.Cancel = true;

@@ -633,25 +633,24 @@ namespace GalriNo.InputTypes.Rss
             try
             {
                 int nInterval = int.Parse(textBoxRefreshInterval.Text);
-                // 24 * 60 * 60 = 86400, the same upper bound passed to the message.
-                if (nInterval < 60 || nInterval > 24 * 60 * 60)
+                if (nInterval < Feed.MIN_REFRESH_INTERVAL || nInterval > Feed.MAX_REFRESH_INTERVAL)
                 {
-                    string msg = string.Format(StringHelper.GetResourceString(3),
-                        60, 86400);
+                    string msg = string.Format(StringHelper.GetResourceString(StringHelper.REFRESH_INTERVAL_MUST_BE),
+                        Feed.MIN_REFRESH_INTERVAL, Feed.MAX_REFRESH_INTERVAL);
                     GuiHelper.MessageBox(msg);
                     e.Cancel = true;
                     return;
                 }
             } catch
             {
-                GuiHelper.MessageBox(StringHelper.GetResourceString(4));
+                GuiHelper.MessageBox(StringHelper.GetResourceString(StringHelper.REFRESH_INTERVAL_MUST_BE_INTEGER));
                 e.Cancel = true;
             }
         }
 
         private void buttonClearHistory_Click(object sender, System.EventArgs e)
         {
-            DialogResult res = MessageBox.Show(StringHelper.GetResourceString(11),
+            DialogResult res = MessageBox.Show(StringHelper.GetResourceString(StringHelper.ARE_YOU_SURE),
                 "GalriNo", System.Windows.Forms.MessageBoxButtons.YesNoCancel);
             // Only Yes clears the history; No and Cancel do nothing.
             if (res == DialogResult.Yes)
