@@ -198,7 +198,7 @@ namespace GalriNo.Helpers
                     return CredentialCache.DefaultCredentials;
                 case EAuthenticationMode.Custom:
                     string username, domain;
-                    SeperateUsernameDomain(Username, out domain, out username);
+                    SeperateUsernameDomain(Username, out username, out domain);
 
                     // мы не можем предсказать с каким типом аутентификации столкнется серверное приложение
                     // добавляем пользователя во все возможные типы кэшей
@@ -207,8 +207,8 @@ namespace GalriNo.Helpers
                     CredentialCache cache = new CredentialCache();
                     cache.Add(new System.Uri(uri), "Basic", new NetworkCredential(Username, PlainTextPassword));
 
-                    cache.Add(new System.Uri(uri), "Digest", new NetworkCredential(domain, PlainTextPassword, username));
-                    cache.Add(new System.Uri(uri), "Negotiate", new NetworkCredential(domain, PlainTextPassword, username));
+                    cache.Add(new System.Uri(uri), "Digest", new NetworkCredential(username, PlainTextPassword, domain));
+                    cache.Add(new System.Uri(uri), "Negotiate", new NetworkCredential(username, PlainTextPassword, domain));
 
                     return cache;
                 default:
