@@ -87,11 +87,11 @@ namespace GalriNo.Engine
                 // retried until a day later.
                 _nextPing = DateTime.Now.AddHours(24);
                 string url = "http://update.example/updates.html";
-                HttpWebRequest myHttpWebRequest1 = (HttpWebRequest) WebRequest.Create(url);
-                myHttpWebRequest1.Proxy = _appConfig.Proxy.GetProxy(_appConfig.Authentication, url);
-                HttpWebResponse myHttpWebResponse1 = (HttpWebResponse)myHttpWebRequest1.GetResponse();
-                myHttpWebResponse1.GetResponseStream();
-                myHttpWebResponse1.Close();
+                HttpWebRequest request = (HttpWebRequest) WebRequest.Create(url);
+                request.Proxy = _appConfig.Proxy.GetProxy(_appConfig.Authentication, url);
+                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                response.GetResponseStream();
+                response.Close();
             }
         }
 

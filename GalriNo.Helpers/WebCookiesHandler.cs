@@ -68,10 +68,10 @@ namespace GalriNo.Helpers
 		{
 			lock(this)
 			{
-				CookieContainer cooki = new CookieContainer();
+				CookieContainer cookieContainer = new CookieContainer();
 				if(uri == null)
 				{
-					return cooki;
+					return cookieContainer;
 				}
 				try
 				{
@@ -97,14 +97,14 @@ namespace GalriNo.Helpers
 					}
 					if(!hasCookies)
 					{
-						return cooki;
+						return cookieContainer;
 					}
 					foreach(Cookie cookie in cookies)
 					{
 						// Path match is a plain prefix test.
 						if(uri.AbsolutePath.StartsWith(cookie.Path))
 						{
-							cooki.Add(cookie);
+							cookieContainer.Add(cookie);
 						}
 					}
 				}
@@ -112,7 +112,7 @@ namespace GalriNo.Helpers
 				{
 					_log.Error("Failed to get cookies for URI: " + uri.AbsoluteUri + " Exception: " + ex.ToString());
 				}
-				return cooki;
+				return cookieContainer;
 			}
 		}
 		

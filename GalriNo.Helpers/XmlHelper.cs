@@ -49,13 +49,13 @@ namespace GalriNo.Helpers
 			for(int i=0;i<pathArr.Length;i++)
 			{
 				temp = new ArrayList();
-				foreach(XmlNode node2 in list)
+				foreach(XmlNode parentNode in list)
 				{
-					for(XmlNode node3=node2.FirstChild;node3 != null;node3 = node3.NextSibling)
+					for(XmlNode childNode=parentNode.FirstChild;childNode != null;childNode = childNode.NextSibling)
 					{
-						if(node3.Name == (pathArr[i]))
+						if(childNode.Name == (pathArr[i]))
 						{
-							temp.Add(node3);
+							temp.Add(childNode);
 						}
 					}
 				}

@@ -361,9 +361,9 @@ namespace GalriNo.InputTypes.iCal
                     if (line.StartsWith(" ") || line.StartsWith("\t"))
                     {
                         line = line.Substring(1); // trim leading white space.
-                        string s1 = (string)lines[lines.Count - 1];
-                        s1 += line;
-                        lines[lines.Count - 1] = s1; // append to the last line
+                        string lastLine = (string)lines[lines.Count - 1];
+                        lastLine += line;
+                        lines[lines.Count - 1] = lastLine; // append to the last line
                         line = sr.ReadLine();
                         continue;
                     }
