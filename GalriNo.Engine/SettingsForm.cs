@@ -346,15 +346,12 @@ namespace GalriNo.Engine
 
       // Address, port, bypass flag and auto-config URL are kept whatever the mode. Text in
       // disabled fields survives a mode change.
-      Proxy returnProxy = new Proxy(
+      return new Proxy(
         mode,
         textBoxProxyCustomAddress.Text,
         port,
         checkBoxBypassForLocalAddresses.Checked, 
         textBoxProxyAutoConfigURL.Text);
-      
-
-      return returnProxy;
     }
 
     private Authentication GetAuthFromGUI()
@@ -381,8 +378,7 @@ namespace GalriNo.Engine
       
       // Username and password are passed whatever the mode. They are only disabled in the dialog,
       // not cleared.
-      Authentication returnAuth = new Authentication(mode, textBoxAuthUsername.Text, textBoxAuthPassword.Text);
-      return returnAuth;
+      return new Authentication(mode, textBoxAuthUsername.Text, textBoxAuthPassword.Text);
     }
 
     // Updates the Values.

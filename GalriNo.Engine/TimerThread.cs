@@ -24,8 +24,7 @@ namespace GalriNo.Engine
         public void Start()
         {
             _stopEvent = new ManualResetEvent(false);
-            ThreadStart ts = new ThreadStart(this.Run);
-            _thread = new Thread(ts);
+            _thread = new Thread(new ThreadStart(this.Run));
             _thread.Start();
         }
 

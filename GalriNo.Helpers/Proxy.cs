@@ -183,10 +183,7 @@ namespace GalriNo.Helpers
                     prox.Credentials = authentication.GetCredential(myUri);
                     return prox;
                 case EProxyMode.AutoConfigURL:
-                    IWebProxy iProx = null;
-
-                    iProx = GetProxyByScript(targetUrl, this.AutoConfigUrl);
-                    return iProx;
+                    return GetProxyByScript(targetUrl, this.AutoConfigUrl);
                 default:
                     throw new Exception("Unhandled proxy mode");
             }
@@ -294,7 +291,7 @@ namespace GalriNo.Helpers
 
 				_session = WinHttpOpen(
 					"Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1; SV1; .NET CLR 1.1.4322)",
-					(int)WINHTTP_ACCESS_TYPE_DEFAULT_PROXY,
+					WINHTTP_ACCESS_TYPE_DEFAULT_PROXY,
 					IntPtr.Zero, IntPtr.Zero, 0);
 			}
 

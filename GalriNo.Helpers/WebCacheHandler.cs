@@ -44,8 +44,7 @@ namespace GalriNo.Helpers
 				{
 					arr.Add(link);
 				}
-				string[] links = (string[])arr.ToArray(typeof(string));
-				return links;
+				return (string[])arr.ToArray(typeof(string));
 			}
 		}
 		public WebCacheData GetFeedWebCache(string link)

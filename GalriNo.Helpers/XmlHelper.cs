@@ -321,8 +321,7 @@ namespace GalriNo.Helpers
 		/// </summary>
 		private static Encoding BootstrapEncoding(byte[] data)
 		{
-			String dataString = null;
-			dataString = Encoding.ASCII.GetString(data);
+			String dataString = Encoding.ASCII.GetString(data);
 			// Read as ASCII only to find the declaration's encoding name, for example
 			// encoding="utf-8".
 			if(dataString.StartsWith("<?"))
