@@ -43,23 +43,23 @@ namespace GalriNo.Helpers
 			{
 				path = path.Substring(1);
 			}
-			ArrayList temp;
+			ArrayList matches;
 			string[] pathArr = path.Split('/');
 			list.Add(node);
 			for(int i=0;i<pathArr.Length;i++)
 			{
-				temp = new ArrayList();
+				matches = new ArrayList();
 				foreach(XmlNode parentNode in list)
 				{
 					for(XmlNode childNode=parentNode.FirstChild;childNode != null;childNode = childNode.NextSibling)
 					{
 						if(childNode.Name == (pathArr[i]))
 						{
-							temp.Add(childNode);
+							matches.Add(childNode);
 						}
 					}
 				}
-				list = temp;
+				list = matches;
 			}
 
 			XmlNode[] res = new XmlNode[list.Count];

@@ -116,19 +116,19 @@ namespace GalriNo.InputInterface
 		public static DataTable BuildDataTableSkeleton()
 		{
 			// Create a new DataTable.
-			DataTable processTable = new DataTable();
+			DataTable feedTable = new DataTable();
 
 			// Add columns.
-			processTable.Columns.Add(InputInterfaceRes.Feed_ID);
-			processTable.Columns.Add(InputInterfaceRes.Feed_Enabled);
-			processTable.Columns.Add(InputInterfaceRes.Feed_LastRefresh);
-			processTable.Columns.Add(InputInterfaceRes.Feed_Title);
-			processTable.Columns.Add(InputInterfaceRes.Feed_Link);
-			processTable.Columns.Add(InputInterfaceRes.Feed_Folder);
-			processTable.Columns.Add(InputInterfaceRes.Feed_RefreshInterval);
+			feedTable.Columns.Add(InputInterfaceRes.Feed_ID);
+			feedTable.Columns.Add(InputInterfaceRes.Feed_Enabled);
+			feedTable.Columns.Add(InputInterfaceRes.Feed_LastRefresh);
+			feedTable.Columns.Add(InputInterfaceRes.Feed_Title);
+			feedTable.Columns.Add(InputInterfaceRes.Feed_Link);
+			feedTable.Columns.Add(InputInterfaceRes.Feed_Folder);
+			feedTable.Columns.Add(InputInterfaceRes.Feed_RefreshInterval);
 
 			// Return the new DataTable.
-			return processTable;
+			return feedTable;
 		}
 
 		#endregion //Static Methods
@@ -269,30 +269,30 @@ namespace GalriNo.InputInterface
 
 		public object[] ToArray()
 		{
-			ArrayList lonelyRow = new ArrayList();
-			lonelyRow.Add(FeedID);
-			lonelyRow.Add(Enabled);
+			ArrayList row = new ArrayList();
+			row.Add(FeedID);
+			row.Add(Enabled);
 			// MinValue means never refreshed and shows as an empty cell.
 			if (LastRefresh != System.DateTime.MinValue)
-				lonelyRow.Add(LastRefresh.ToString("dd/MM HH:mm:ss"));
+				row.Add(LastRefresh.ToString("dd/MM HH:mm:ss"));
 			else
-				lonelyRow.Add("");
-			lonelyRow.Add(Title);
-			lonelyRow.Add(FeedWebLocation);
-			lonelyRow.Add(DestinationFolder);
+				row.Add("");
+			row.Add(Title);
+			row.Add(FeedWebLocation);
+			row.Add(DestinationFolder);
 			// Interval is in seconds: 3600 gives "01:00:00". Zero or less means the global
 			// interval applies.
 			TimeSpan t = new TimeSpan(0, 0, 0, RefreshInterval, 0);
 			string refresh = t.ToString();
 			if (RefreshInterval > 0)
 			{
-				lonelyRow.Add(refresh);
+				row.Add(refresh);
 			}
 			else
 			{
-				lonelyRow.Add("Global");
+				row.Add("Global");
 			}
-			return lonelyRow.ToArray();
+			return row.ToArray();
 		}
 
 		public virtual bool ShouldTranslate
